@@ -1,0 +1,47 @@
+public class EnumCollection
+{
+	public enum GAME
+	{
+		SICBO = 0,
+		ROULETE,
+		POKER,
+		BLACKJACK,
+		SLOT_MACHINE,
+		FORTUNE_WHEEL,
+		BACCARAT,
+		MAHJONG,
+		PAI_GOW,
+		RUMMY
+	}
+	
+	public enum CONNECTION
+	{
+		NONE,
+		
+		REGISTER_PLAYER,
+		LOGIN_PLAYER,
+		RESET_PASSWORD,
+		
+		ENTRY_TABLE,
+		
+		STOP_BET,
+		PLAYER_BET,
+		RESULT_BET,
+		
+		SAVE_RESULT,
+		GET_HISTORY,
+		
+		PLAYER_SPECIAL_BET,
+		
+		CEK_AKTIF_LOBBY,
+		
+		MESSAGE
+	}
+	
+	public enum BACCARAT_TABLE_TYPE
+	{
+		PLAYER,
+		BANKER,
+		TIE
+	}
+}
