@@ -187,6 +187,8 @@ public class BaseGameGroupController : MonoBehaviour {
     }
 
     public void SetAndroidNotification(string msg) {
+        idNotification++;
+        NotificationService.Post(idNotification, namaGame, msg);
     }
 
     public void Visible(CanvasGroup _Canvas) {

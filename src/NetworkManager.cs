@@ -53,59 +53,59 @@ public class NetworkManager : MonoBehaviour
 
     public void LoginPlayer(string UP, string PW, NetworkMod.OnSuccessRequest Finish, NetworkMod.OnFailedRequest Failed, NetworkMod.OnNullValueReturn Null)
     {
-        UP = AES.Instance.Encrypt(UP);
-        PW = AES.Instance.Encrypt(PW);
+        UP = Security.Instance.Encrypt(UP);
+        PW = Security.Instance.Encrypt(PW);
         ModWWW wwwRequest = new ModWWW(NetworkMod.Instance.MyHostGamesAddr + PHPPlayer, NetworkMod.Instance.AddForm("M->LOP", "UP->" + UP, "PW->" + PW));
         NetworkMod.Instance.Request(wwwRequest, Finish, Failed, Null);
     }
 
     public void LogoutPlayer(string UP, string PW, NetworkMod.OnSuccessRequest Finish, NetworkMod.OnFailedRequest Failed, NetworkMod.OnNullValueReturn Null)
     {
-        UP = AES.Instance.Encrypt(UP);
+        UP = Security.Instance.Encrypt(UP);
         ModWWW wwwRequest = new ModWWW(NetworkMod.Instance.MyHostGamesAddr + PHPPlayer, NetworkMod.Instance.AddForm("M->LTP", "UP->" + UP, "PW->" + PW));
         NetworkMod.Instance.Request(wwwRequest, Finish, Failed, Null);
     }
 
     public void RegisterPlayer(string UP, string PW, string EM, string RU, NetworkMod.OnSuccessRequest Finish, NetworkMod.OnFailedRequest Failed, NetworkMod.OnNullValueReturn Null)
     {
-        UP = AES.Instance.Encrypt(UP);
-        PW = AES.Instance.Encrypt(PW);
-        EM = AES.Instance.Encrypt(EM);
+        UP = Security.Instance.Encrypt(UP);
+        PW = Security.Instance.Encrypt(PW);
+        EM = Security.Instance.Encrypt(EM);
         ModWWW wwwRequest = new ModWWW(NetworkMod.Instance.MyHostGamesAddr + PHPPlayer, NetworkMod.Instance.AddForm("M->RPL", "UP->"+UP, "PW->"+PW, "EM->"+EM,"RU->"+RU));
         NetworkMod.Instance.Request(wwwRequest, Finish, Failed, Null);
     }
 
     public void PlayerResetPassword(string EM, string PW, string CPW, NetworkMod.OnSuccessRequest Finish, NetworkMod.OnFailedRequest Failed, NetworkMod.OnNullValueReturn Null)
     {
-        EM = AES.Instance.Encrypt(EM);
-        PW = AES.Instance.Encrypt(PW);
-        CPW = AES.Instance.Encrypt(CPW);
+        EM = Security.Instance.Encrypt(EM);
+        PW = Security.Instance.Encrypt(PW);
+        CPW = Security.Instance.Encrypt(CPW);
         ModWWW wwwRequest = new ModWWW(NetworkMod.Instance.MyHostGamesAddr + PHPPlayer, NetworkMod.Instance.AddForm("M->PRP","EM->"+EM, "PW->"+PW, "CPW->"+CPW));
         NetworkMod.Instance.Request(wwwRequest, Finish, Failed, Null);
     }
 
     public void ModifyPlayerProfile(string UP, string PW, string RN, string AV, string SE, string AG, string CI, string PR, string CO, string BB, string SB, string BFA, string SFA, string BAN, string SAN, NetworkMod.OnSuccessRequest Finish, NetworkMod.OnFailedRequest Failed, NetworkMod.OnNullValueReturn Null)
     {
-        UP = AES.Instance.Encrypt(UP);
-        PW = AES.Instance.Encrypt(PW);
-        RN = AES.Instance.Encrypt(RN);
-        BB = AES.Instance.Encrypt(BB);
-        SB = AES.Instance.Encrypt(SB);
-        BFA = AES.Instance.Encrypt(BFA);
-        SFA = AES.Instance.Encrypt(SFA);
-        BAN = AES.Instance.Encrypt(BAN);
-        SAN = AES.Instance.Encrypt(SAN);
+        UP = Security.Instance.Encrypt(UP);
+        PW = Security.Instance.Encrypt(PW);
+        RN = Security.Instance.Encrypt(RN);
+        BB = Security.Instance.Encrypt(BB);
+        SB = Security.Instance.Encrypt(SB);
+        BFA = Security.Instance.Encrypt(BFA);
+        SFA = Security.Instance.Encrypt(SFA);
+        BAN = Security.Instance.Encrypt(BAN);
+        SAN = Security.Instance.Encrypt(SAN);
         ModWWW wwwRequest = new ModWWW(NetworkMod.Instance.MyHostGamesAddr + PHPPlayer, NetworkMod.Instance.AddForm("M->MPP", "UP->"+UP, "PW->"+PW, "RN->"+RN, "AV->"+AV,"SE->"+SE, "AG->"+AG, "CI->"+CI,"PR->"+PR,"CO->"+CO, "BB->"+BB,"SB->"+SB,"BFA->"+BFA,"SFA->"+SFA, "BAN->"+BAN, "SAN->"+SAN));
         NetworkMod.Instance.Request(wwwRequest, Finish, Failed, Null);
     }
 
     public void ModifyPlayerUserAccount(string UP, string OPW, string PW, string CPW, string RN, string SE, string AG, string CO, NetworkMod.OnSuccessRequest Finish, NetworkMod.OnFailedRequest Failed, NetworkMod.OnNullValueReturn Null)
     {
-        UP = AES.Instance.Encrypt(UP);
-        OPW = AES.Instance.Encrypt(OPW);
-        PW = AES.Instance.Encrypt(PW);
-        CPW = AES.Instance.Encrypt(CPW);
-        RN = AES.Instance.Encrypt(RN);
+        UP = Security.Instance.Encrypt(UP);
+        OPW = Security.Instance.Encrypt(OPW);
+        PW = Security.Instance.Encrypt(PW);
+        CPW = Security.Instance.Encrypt(CPW);
+        RN = Security.Instance.Encrypt(RN);
         ModWWW wwwRequest = new ModWWW(NetworkMod.Instance.MyHostGamesAddr + PHPPlayer, NetworkMod.Instance.AddForm("M->MPU", "UP->" + UP, "OPW->"+OPW, "PW->" + PW, "CPW->"+CPW,"RN->"+RN, "SE->"+SE, "AG->"+AG, "CO->"+CO));
         NetworkMod.Instance.Request(wwwRequest, Finish, Failed, Null);
     }
@@ -125,38 +125,38 @@ public class NetworkManager : MonoBehaviour
 
     public void SendChatMessage(string ID, string KE, NetworkMod.OnSuccessRequest Finish, NetworkMod.OnFailedRequest Failed, NetworkMod.OnNullValueReturn Null)
     {
-        ID = AES.Instance.Encrypt(ID);
-        KE = AES.Instance.Encrypt(KE);
+        ID = Security.Instance.Encrypt(ID);
+        KE = Security.Instance.Encrypt(KE);
         ModWWW wwwRequest = new ModWWW(NetworkMod.Instance.MyHostGamesAddr + PHPPlayer, NetworkMod.Instance.AddForm("M->SCM", "ID->" + ID,"KE->"+KE));
         NetworkMod.Instance.Request(wwwRequest, Finish, Failed, Null);
     }
 
     public void ReadChatMessage(string ID, string IM, NetworkMod.OnSuccessRequest Finish, NetworkMod.OnFailedRequest Failed, NetworkMod.OnNullValueReturn Null)
     {
-        ID = AES.Instance.Encrypt(ID);
-        IM = AES.Instance.Encrypt(IM);
+        ID = Security.Instance.Encrypt(ID);
+        IM = Security.Instance.Encrypt(IM);
         ModWWW wwwRequest = new ModWWW(NetworkMod.Instance.MyHostGamesAddr + PHPPlayer, NetworkMod.Instance.AddForm("M->RCM", "ID->" + ID,"IM->"+IM));
         NetworkMod.Instance.Request(wwwRequest, Finish, Failed, Null);
     }
 
     public void ListChatMessage(string ID, NetworkMod.OnSuccessRequest Finish, NetworkMod.OnFailedRequest Failed, NetworkMod.OnNullValueReturn Null)
     {
-        ID = AES.Instance.Encrypt(ID);
+        ID = Security.Instance.Encrypt(ID);
         ModWWW wwwRequest = new ModWWW(NetworkMod.Instance.MyHostGamesAddr + PHPPlayer, NetworkMod.Instance.AddForm("M->LCM", "ID->" + ID));
         NetworkMod.Instance.Request(wwwRequest, Finish, Failed, Null);
     }
 
     public void CheckNewMessage(string ID, NetworkMod.OnSuccessRequest Finish, NetworkMod.OnFailedRequest Failed, NetworkMod.OnNullValueReturn Null)
     {
-        ID = AES.Instance.Encrypt(ID);
+        ID = Security.Instance.Encrypt(ID);
         ModWWW wwwRequest = new ModWWW(NetworkMod.Instance.MyHostGamesAddr + PHPPlayer, NetworkMod.Instance.AddForm("M->CNM", "ID->" + ID));
         NetworkMod.Instance.Request(wwwRequest, Finish, Failed, Null);
     }
 
     public void LoginAdmin(string AM, string PW, NetworkMod.OnSuccessRequest Finish, NetworkMod.OnFailedRequest Failed, NetworkMod.OnNullValueReturn Null)
     {
-        AM = AES.Instance.Encrypt(AM);
-        PW = AES.Instance.Encrypt(PW);
+        AM = Security.Instance.Encrypt(AM);
+        PW = Security.Instance.Encrypt(PW);
         ModWWW wwwRequest = new ModWWW(NetworkMod.Instance.MyHostGamesAddr + PHPAdmin, NetworkMod.Instance.AddForm("M->LOA", "AM->" + AM, "PW->" + PW));
         NetworkMod.Instance.Request(wwwRequest, Finish, Failed, Null);
     }
@@ -187,12 +187,12 @@ public class NetworkManager : MonoBehaviour
 
     public void PlayerBetLotteryAll(string RI, string GI, string PI, string BN, string BA, string BP, NetworkMod.OnSuccessRequest Finish, NetworkMod.OnFailedRequest Failed, NetworkMod.OnNullValueReturn Null)
     {
-        RI = AES.Instance.Encrypt(RI);
-        GI = AES.Instance.Encrypt(GI);
-        PI = AES.Instance.Encrypt(PI);
-        BN = AES.Instance.Encrypt(BN);
-        BA = AES.Instance.Encrypt(BA);
-        BP = AES.Instance.Encrypt(BP);
+        RI = Security.Instance.Encrypt(RI);
+        GI = Security.Instance.Encrypt(GI);
+        PI = Security.Instance.Encrypt(PI);
+        BN = Security.Instance.Encrypt(BN);
+        BA = Security.Instance.Encrypt(BA);
+        BP = Security.Instance.Encrypt(BP);
         ModWWW wwwRequest = new ModWWW(NetworkMod.Instance.MyHostGamesAddr + PHPLottery, NetworkMod.Instance.AddForm("M->PBLA", "RI->" + RI, "GI->" + GI, "PI->" + PI,
             "BN->" + BN, "BA->"+ BA, "BP->" + BP));
         NetworkMod.Instance.Request(wwwRequest, Finish, Failed, Null);

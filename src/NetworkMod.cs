@@ -31,6 +31,10 @@ public class NetworkMod : MonoBehaviour
     /// </summary>
     protected string _myHostAddr = "denmark/unity3D";
     /// <summary>
+    /// Host of the game's server, set from the command line
+    /// </summary>
+    public static string ServerHost = "203.0.113.10";
+    /// <summary>
     /// unity3D后的 数据请求和上传目录，开头要加/如:/wood
     /// </summary>
     protected string _myHostGamesDir = "/livelotte";
@@ -56,7 +60,7 @@ public class NetworkMod : MonoBehaviour
         get
         {
             return 
-                "Http://203.0.113.10/" + _myHostAddr;
+                "Http://" + ServerHost + "/" + _myHostAddr;
         }
     }
 

@@ -182,12 +182,11 @@ public class TicketBetController : MonoBehaviour {
     }
 
     /// <summary>
-    /// int.Parse throws on a decimal stake such as "2.5"; the popup does not stop the add, only
-    /// dbBet &lt; 1 does.
+    /// The popup does not stop the add, only dbBet &lt; 1 does.
     /// </summary>
     public void ClickBuyAgain()
     {
-        if (int.Parse(inputBet.text) <= 0)
+        if (double.Parse(inputBet.text) <= 0)
         {
             baseCtrl.popUp.Show("INSERT YOUR BET", "WARNING", false, null, null, null);
         }
@@ -284,7 +283,7 @@ public class TicketBetController : MonoBehaviour {
             }
             else
             print("tidak return=" + txtNumberChoose[0].text);
-            if (int.Parse(inputBet.text) <= 0)
+            if (double.Parse(inputBet.text) <= 0)
             {
                 baseCtrl.popUp.Show("INSERT YOUR BET", "WARNING", false, null, null, null);
                 return;
@@ -424,8 +423,7 @@ public class TicketBetController : MonoBehaviour {
             }
             
         }
-        // If nothing is selected, idel stays 0 and the first ticket is removed.
-        if (listTicketView.Count > 0)
+        if (btrue)
         {
             listBet.Remove(listTicketView[idel].lotBet);
             Destroy(listTicketView[idel].gameObject);

@@ -16,7 +16,7 @@ public class UnityPhpEncoder : MonoBehaviour {
 		}
 	}
 	
-	protected string _ivKey = "IV_PLACEHOLDER00";
+	protected string _ivKey = "IV_PLACEHOLDER000000000000000000";
 	protected string _privateKey = "KEY_PLACEHOLDER0";
 
 	public string Encrypt(string plainStr)

@@ -13,7 +13,7 @@ public class WebsocketManager : MonoBehaviour, WebSocketUnityDelegate {
     public const string NODE = "28285/";
 
     public const string _webAddr = "//203.0.113.10:";
-    public const string _myWebAddr = "http://203.0.113.10:";
+    public static string _myWebAddr { get { return "http://" + NetworkMod.ServerHost + ":"; } }
 
     protected static WebsocketManager instance;
 
@@ -68,7 +68,7 @@ public class WebsocketManager : MonoBehaviour, WebSocketUnityDelegate {
     {
         Disconnect();
         gameId = ID_LOTTERY;
-        webSocket = new WebSocketUnity ("ws://203.0.113.10:28285/?id=" + MasterController.Init.user.id, this);
+        webSocket = new WebSocketUnity ("ws://" + NetworkMod.ServerHost + ":28285/?id=" + MasterController.Init.user.id, this);
 		webSocket.Open();
     }
 
@@ -127,7 +127,7 @@ public class WebsocketManager : MonoBehaviour, WebSocketUnityDelegate {
                     obj.content = "STR";
                 break;
             case TIPE_STOP:
-                obj.content = "STO";
+                obj.content = "STP";
                 break;
             case TIPE_PROCES:
                 obj.transid = MasterController.Init.transId;
