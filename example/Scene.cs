@@ -34,6 +34,12 @@ public static class Scene
     // Fields that a script's Start points at its own CanvasGroup.
     static readonly string[] own = { "groupTicketBet", "groupTicketView", "groupTicketHistory" };
 
+    // Objects that sit inside one of their script's panels.
+    static readonly Dictionary<string, string> inside = new Dictionary<string, string>
+    {
+        { "containerTicketItem", "groupTicketPreview" }, { "bigTicket", "groupBigTicket" }
+    };
+
     // Array fields as large as the code indexes them; the others get two.
     static readonly Dictionary<string, int> sizes = new Dictionary<string, int>
     {
@@ -70,6 +76,7 @@ public static class Scene
 
         Object.FindObjectOfType<ShowNumberController>().transform.parent = Object.FindObjectOfType<BaseGameGroupController>().groupNumberShow.transform;
         Object.FindObjectOfType<RunningText>().runningText.text = "DENMARK LIVE LOTTERY";
+        UIModule.GroupSetter(Object.FindObjectOfType<PopUpInfo>().group, false);
         // The music source plays on awake.
         AudioManager audio = Object.FindObjectOfType<AudioManager>();
         audio.bgmSource.clip = new AudioClip { name = "music" };
@@ -85,7 +92,7 @@ public static class Scene
             if (f.GetValue(c) != null || !typeof(Object).IsAssignableFrom(type) || type.Assembly != typeof(Object).Assembly) continue;
             if (!f.FieldType.IsArray)
             {
-                f.SetValue(c, own.Contains(f.Name) ? c.GetComponent<CanvasGroup>() : Make(type, f.Name, c.transform));
+                f.SetValue(c, own.Contains(f.Name) ? c.GetComponent<CanvasGroup>() : Make(type, f.Name, ParentOf(c, f.Name)));
                 continue;
             }
             string[] labels;
@@ -131,7 +138,7 @@ public static class Scene
             if (found == null || f.Name.StartsWith("prefab"))
             {
                 GameObject go = new GameObject(f.Name);
-                go.transform.parent = c.transform;
+                go.transform.parent = ParentOf(c, f.Name);
                 go.AddComponent<Image>().sprite = new Sprite { name = f.Name };
                 found = go.AddComponent(f.FieldType);
                 Fill(found);
@@ -144,6 +151,12 @@ public static class Scene
             }
             f.SetValue(c, found);
         }
+    }
+
+    static Transform ParentOf(Component c, string field)
+    {
+        string panel;
+        return inside.TryGetValue(field, out panel) ? ((Component)c.GetType().GetField(panel).GetValue(c)).transform : c.transform;
     }
 
     public static void Frame()
@@ -220,22 +233,17 @@ public static class Scene
         RunUntilIdle();
     }
 
-    // Prints each visible panel, and each other object with texts, with the texts inside it.
+    // Prints each visible panel, and each other top object with texts, with the texts inside it.
     static void Show()
     {
-        foreach (GameObject go in Engine.objects.Where(Visible))
+        foreach (GameObject go in Engine.objects.Where(go => go.activeSelf))
         {
+            CanvasGroup group = go.GetComponent<CanvasGroup>();
             List<Text> texts = Texts(go.transform).ToList();
-            if (go.GetComponent<CanvasGroup>() == null && (go.transform.parent != null || texts.Count == 0)) continue;
+            if (group == null ? go.transform.parent != null || texts.Count == 0 : group.alpha <= 0) continue;
             Console.WriteLine("[" + (go.transform.parent == null ? "" : go.transform.parent.gameObject.name + "/") + go.name + "]");
             foreach (Text t in texts) Console.WriteLine("  " + t.gameObject.name + ": " + t.text);
         }
-    }
-
-    static bool Visible(GameObject go)
-    {
-        CanvasGroup group = go.GetComponent<CanvasGroup>();
-        return (group == null || group.alpha > 0) && (go.transform.parent == null || Visible(go.transform.parent.gameObject));
     }
 
     static IEnumerable<Text> Texts(Transform t)
@@ -260,9 +268,9 @@ public static class Scene
         while (!Engine.quitting)
         {
             string line;
-            if (Engine.Idle && lines.TryTake(out line)) Run(line);
-            else if (Engine.Idle && lines.IsCompleted) Application.Quit();
-            Frame();
+            if (lines.TryTake(out line)) Do(line);
+            else if (lines.IsCompleted) Application.Quit();
+            else Frame();
         }
         // Quitting logs out of the node: let that request go out.
         RunUntilIdle();

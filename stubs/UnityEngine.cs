@@ -326,7 +326,7 @@ namespace UnityEngine
         // Nothing in flight, nothing waiting to be delivered, and nothing arrived for a few frames.
         public static bool Idle
         {
-            get { return busy == 0 && posted.IsEmpty && quietFrames > 5; }
+            get { return busy == 0 && posted.IsEmpty && quietFrames > 7; }
         }
 
         // Runs an action on the frame loop, as plug-ins deliver their callbacks.

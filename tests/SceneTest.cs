@@ -28,8 +28,10 @@ public abstract class SceneTest : IDisposable
         Scene.RunUntilIdle();
     }
 
+    // A request still in flight would hold NetworkMod's static request for the next scene.
     public void Dispose()
     {
+        Scene.RunUntilIdle();
         WebsocketManager.Init.Disconnect();
         Engine.Reset();
     }

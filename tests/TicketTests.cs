@@ -19,6 +19,14 @@ public class TicketTests : SceneTest
             "TicketBetController.ClickRandomNumber", "type TicketBetController.inputBet " + stake, "TicketBetController.EndInputBet");
     }
 
+    static void AddTwo(string firstStake, string secondStake)
+    {
+        Pick(1, 2, firstStake);
+        Do("TicketBetController.ClickBuyTicket");
+        Pick(3, 4, secondStake);
+        Do("TicketBetController.ClickBuyTicket");
+    }
+
     [Fact]
     public void DigitsAndStakeArePickedWithTheirChecks()
     {
@@ -96,18 +104,14 @@ public class TicketTests : SceneTest
     public void BuyingSendsEveryTicketAndRefreshesTheBalance()
     {
         Login();
-        Pick(1, 2, "600");
-        Do("TicketBetController.ClickBuyTicket");
-        Pick(3, 4, "600");
-        Do("TicketBetController.ClickBuyTicket", "TicketBetController.ConfirmTicketBuy");
+        AddTwo("600", "600");
+        Do("TicketBetController.ConfirmTicketBuy");
         Assert.Equal("You Don't Have Enough Money", PopUp.txtIsi.text);
         Assert.Empty(server.state["bets"]);
 
         Do("TicketBetController.ClearTicketItem");
-        Pick(1, 2, "10");
-        Do("TicketBetController.ClickBuyTicket");
-        Pick(3, 4, "15");
-        Do("TicketBetController.ClickBuyTicket", "TicketBetController.ConfirmTicketBuy");
+        AddTwo("10", "15");
+        Do("TicketBetController.ConfirmTicketBuy");
         JToken[] bets = server.state["bets"].ToArray();
         Assert.Equal(new[] { "10", "15" }, bets.Select(b => (string)b["betamount"]));
         Assert.StartsWith("0-1-2-", (string)bets[0]["betnilai"]);
@@ -125,10 +129,8 @@ public class TicketTests : SceneTest
     public void MyTicketsListsTheBetsAndEnlargesOne()
     {
         Login();
-        Pick(1, 2, "10");
-        Do("TicketBetController.ClickBuyTicket");
-        Pick(3, 4, "15");
-        Do("TicketBetController.ClickBuyTicket", "TicketBetController.ConfirmTicketBuy", "TicketViewController.OpenTicketView");
+        AddTwo("10", "15");
+        Do("TicketBetController.ConfirmTicketBuy", "TicketViewController.OpenTicketView");
         TicketViewController view = Find<TicketViewController>();
         Assert.Equal(1, view.groupTicketView.alpha);
         Assert.Equal("Tiket", Master.aktif);
