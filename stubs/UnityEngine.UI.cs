@@ -51,7 +51,7 @@ namespace UnityEngine
     // Keeps the parameters it was given; a trigger reads as true once set.
     public class Animator : Behaviour
     {
-        public readonly Dictionary<string, bool> parameters = new Dictionary<string, bool>();
+        readonly Dictionary<string, bool> parameters = new Dictionary<string, bool>();
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public void SetTrigger(string name) { parameters[name] = true; }
         public bool GetBool(string name) { bool value; return parameters.TryGetValue(name, out value) && value; }

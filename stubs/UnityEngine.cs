@@ -158,7 +158,6 @@ namespace UnityEngine
         }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-        public override string ToString() { return "(" + x + ", " + y + ")"; }
     }
 
     public struct Vector3
@@ -315,7 +314,7 @@ namespace UnityEngine
         public static readonly List<GameObject> objects = new List<GameObject>();
         public static Action loadScene;
         public static bool quitting;
-        public static int busy;
+        internal static int busy;
         public static int quietFrames;
         internal static bool loadPending;
         static readonly List<Routine> routines = new List<Routine>();
@@ -330,7 +329,7 @@ namespace UnityEngine
         }
 
         // Runs an action on the frame loop, as plug-ins deliver their callbacks.
-        public static void Post(Action action) { posted.Enqueue(action); }
+        internal static void Post(Action action) { posted.Enqueue(action); }
 
         internal static bool Active(GameObject go)
         {
@@ -342,7 +341,7 @@ namespace UnityEngine
             return objects.Where(Active).SelectMany(go => go.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
         }
 
-        public static object Call(object target, string method)
+        internal static object Call(object target, string method)
         {
             string key = target.GetType().FullName + "." + method;
             MethodInfo m;

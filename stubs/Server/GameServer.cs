@@ -65,12 +65,6 @@ public class GameServer
         node.Start();
     }
 
-    public void Stop()
-    {
-        web.Stop();
-        node.Stop();
-    }
-
     static void Reply(HttpRequestEventArgs e, string text)
     {
         // The client URL-decodes every reply.
