@@ -134,7 +134,7 @@ public static class Scene
         foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
         {
             if (f.GetValue(c) != null || !typeof(MonoBehaviour).IsAssignableFrom(f.FieldType) || f.FieldType.Assembly == typeof(Object).Assembly) continue;
-            Component found = Engine.objects.SelectMany(go => go.GetComponents<Component>()).FirstOrDefault(f.FieldType.IsInstanceOfType);
+            Component found = Components.FirstOrDefault(f.FieldType.IsInstanceOfType);
             if (found == null || f.Name.StartsWith("prefab"))
             {
                 GameObject go = new GameObject(f.Name);
@@ -171,11 +171,13 @@ public static class Scene
         do Frame(); while (!Engine.Idle);
     }
 
+    static IEnumerable<Component> Components { get { return Engine.objects.SelectMany(go => go.GetComponents<Component>()); } }
+
     // Finds a script by its type name, "Type#n" for the n-th of several.
     static Component Script(string name)
     {
         string[] parts = name.Split('#');
-        return Engine.objects.SelectMany(go => go.GetComponents<Component>()).Where(c => c.GetType().Name == parts[0])
+        return Components.Where(c => c.GetType().Name == parts[0])
             .ElementAt(parts.Length > 1 ? int.Parse(parts[1]) : 0);
     }
 
@@ -248,7 +250,7 @@ public static class Scene
 
     static IEnumerable<Text> Texts(Transform t)
     {
-        return t.gameObject.GetComponents<Component>().OfType<Text>().Where(x => x.text.Length > 0)
+        return t.gameObject.GetComponents<Text>().Where(x => x.text.Length > 0)
             .Concat(t.Cast<Transform>().Where(c => c.GetComponent<CanvasGroup>() == null).SelectMany(Texts));
     }
 

@@ -436,16 +436,11 @@ namespace UnityEngine
             foreach (Transform child in go.transform.children) MakePrefab(child.gameObject);
         }
 
+        // The scripts destroy whole objects only.
         internal static void Destroy(Object obj)
         {
             if (obj.destroyed) return;
-            GameObject go = obj as GameObject;
-            if ((object)go == null)
-            {
-                ((Component)obj).go.components.Remove((Component)obj);
-                obj.destroyed = true;
-                return;
-            }
+            GameObject go = (GameObject)obj;
             go.transform.parent = null;
             foreach (Transform child in go.transform.children.ToArray()) Destroy(child.gameObject);
             foreach (Component c in go.components) c.destroyed = true;
