@@ -101,9 +101,7 @@ public class BaseGameGroupController : MonoBehaviour {
         ticketWinResult.CloseAllGroup();
     }
     void Update() {
-        // GetKey is true on every frame the key is held, so Show is called once per frame while
-        // Escape stays down.
-        if (Input.GetKey(KeyCode.Escape)) {
+        if (Input.GetKeyDown(KeyCode.Escape)) {
             popUp.Show("Are you sure, you want to quit?", "Info", true, null, Application.Quit);
         }
 

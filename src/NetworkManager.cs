@@ -62,6 +62,7 @@ public class NetworkManager : MonoBehaviour
     public void LogoutPlayer(string UP, string PW, NetworkMod.OnSuccessRequest Finish, NetworkMod.OnFailedRequest Failed, NetworkMod.OnNullValueReturn Null)
     {
         UP = Security.Instance.Encrypt(UP);
+        PW = Security.Instance.Encrypt(PW);
         ModWWW wwwRequest = new ModWWW(NetworkMod.Instance.MyHostGamesAddr + PHPPlayer, NetworkMod.Instance.AddForm("M->LTP", "UP->" + UP, "PW->" + PW));
         NetworkMod.Instance.Request(wwwRequest, Finish, Failed, Null);
     }

@@ -86,7 +86,8 @@ public class NetworkMod : MonoBehaviour
         
         foreach (object item in obj)
         {
-            string[] Temp = item.ToString().Split("->".ToCharArray());
+            // The key, an empty part between '-' and '>', then the whole value
+            string[] Temp = item.ToString().Split("->".ToCharArray(), 3);
 
             if (Temp[0] == "TT" || Temp[0] == "NO")
             {
@@ -245,7 +246,7 @@ public class NetworkMod : MonoBehaviour
                 FailedD("Network Request Time Out");
             }
 
-            if (ArrQNeedLoadingTask.Count > 0)
+            if (isNeedLoading && ArrQNeedLoadingTask.Count > 0)
             {
                 ArrQNeedLoadingTask.RemoveAt(0);
                 ArrQNeedLoadingTask.TrimExcess();
@@ -359,9 +360,9 @@ public class NetworkMod : MonoBehaviour
 
     public void CancelRequest()
     {
-        if (AutoQTask.Count > 0)
+        if (AutoQTask.Count > 0 || CurrentTask != null)
         {
-            isRequestCancelled = true;
+            isRequestCancelled = CurrentTask != null;
             AutoQTask.Clear();
             AutoQTask.TrimExcess();
 

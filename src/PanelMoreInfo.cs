@@ -10,6 +10,7 @@ public class PanelMoreInfo : MonoBehaviour
 {
     public Text txtRules;
     public GameObject panelLoading;
+    private string rules = string.Empty;
 
 	// Use this for initialization
 	void Start () 
@@ -29,9 +30,11 @@ public class PanelMoreInfo : MonoBehaviour
 
         if (isTrue)
         {
-            // Non-empty text means the rules already loaded, so no request is made again.
-            if (txtRules.text.Length > 0)
+            // Rules already loaded are shown again without a request; ShowSaldo may have put
+            // other text in their place.
+            if (rules.Length > 0)
             {
+                txtRules.text = rules;
                 panelLoading.gameObject.SetActive(false);
             }
             else
@@ -53,7 +56,7 @@ public class PanelMoreInfo : MonoBehaviour
     {
         panelLoading.gameObject.SetActive(true);
 
-        // Both failure callbacks only hide the loading panel, so the text stays empty and the next
+        // Both failure callbacks only hide the loading panel, so no rules are kept and the next
         // Show retries.
         NetworkManager.Instance.TampilkanInformasiPerhitungan(Finish, Failed, Failed);
     }
@@ -68,7 +71,7 @@ public class PanelMoreInfo : MonoBehaviour
     {
         panelLoading.gameObject.SetActive(false);
 
-        txtRules.text = msg;
+        txtRules.text = rules = msg;
     }
 
     private void Failed(string msg)

@@ -81,7 +81,7 @@ public class Security : MonoBehaviour {
 	
 	public string Decrypt (string encryptedText){
         string key = GenerateHash(_ivKey + _privateKey).Substring(0, 16);
-        return Encoding.UTF8.GetString(Decrypt(Encoding.UTF8.GetBytes(encryptedText), key)).TrimEnd((char)0);
+        return Encoding.UTF8.GetString(Decrypt(Convert.FromBase64String(encryptedText), key)).TrimEnd((char)0);
     }
     public byte[] Decrypt(byte[] encryptedText)
     {

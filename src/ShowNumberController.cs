@@ -78,7 +78,8 @@ public class ShowNumberController : MonoBehaviour
                    MasterController.Init.baseController.CekUiAktif();
                    MasterController.Init.baseController.ticketBetCtrl.ClickDrawing();
                }
-                // Removing every "0" also strips zeros inside numbers, so "10" shows as "1".
+                // Each ball is one digit and an undrawn ball reads "0": the zeros are dropped, a
+                // drawn 0 with them.
                 MasterController.Init.baseController.SetAndroidNotification("Ball " + sNumber2.Replace("0", string.Empty));
            }
        }
@@ -113,6 +114,8 @@ public class ShowNumberController : MonoBehaviour
    		msg = Security.Instance.DecryptJSON(msg);
         print("Bola Yang keluar=" + msg);
         LotteryDisplay[] ld = JsonReader.Deserialize<LotteryDisplay[]>(msg);
+        if (ld.Length == 0)
+            return;
         string[] sBall;
         sBall = ld[0].hasil.Split('-');
 

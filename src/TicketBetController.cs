@@ -440,6 +440,10 @@ public class TicketBetController : MonoBehaviour {
     public void FailedBetLotter(string msg)
     {
         print("Bet Lottery Failed: " + msg); 
+        StopAllCoroutines();
+        UIModule.GroupSetter(groupThankYouPayment, false);
+        MasterController.Init.baseController.LOADING = false;
+        baseCtrl.popUp.Show(msg, "Failed");
     }
 
     #region SALDO
@@ -459,6 +463,7 @@ public class TicketBetController : MonoBehaviour {
     public void FailedSaldo(string msg)
     {
         print("Saldo Lottery Failed: " + msg);
+        MasterController.Init.baseController.LOADING = false;
     }
 
     public void UpdateSaldo()

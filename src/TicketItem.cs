@@ -24,8 +24,8 @@ public class TicketItem : MonoBehaviour {
     {
         rect = GetComponent<RectTransform>();
         ctrl = c;
-        // Drops the fixed "0-" prefix and the first chosen digit. Example: "0-1-2-3-4-5-6" shows
-        // "2-3-4-5-6". The number must be at least six characters long.
+        // Drops the fixed "0-" prefix and the first two chosen digits, leaving the four that
+        // ClickRandomNumber fills. Example: "0-1-2-3-4-5-6" shows "3-4-5-6".
         txtNumber.text = bet.number.Remove(0, 6);
         txtBet.text = bet.bet.ToString();
         txtPrice.text = bet.bet.ToString();

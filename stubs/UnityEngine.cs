@@ -103,6 +103,7 @@ namespace UnityEngine
         public static void print(object message) { Debug.Log(message); }
         public void StartCoroutine(IEnumerator routine) { Engine.StartCoroutine(this, routine); }
         public void StartCoroutine(string methodName) { StartCoroutine((IEnumerator)Engine.Call(this, methodName)); }
+        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
     }
 
     public class Transform : Component, IEnumerable
@@ -225,6 +226,7 @@ namespace UnityEngine
         public static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
         public static readonly HashSet<int> mouseButtons = new HashSet<int>();
         public static bool GetKey(KeyCode key) { return keys.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return mouseButtons.Contains(button); }
     }
 
@@ -400,6 +402,12 @@ namespace UnityEngine
             Routine r = new Routine { owner = owner, body = body };
             routines.Add(r);
             Step(r);
+        }
+
+        // A routine without its owner is not stepped again, as with a destroyed owner.
+        internal static void StopCoroutines(MonoBehaviour owner)
+        {
+            foreach (Routine r in routines) if (r.owner == owner) r.owner = null;
         }
 
         static void Step(Routine r)

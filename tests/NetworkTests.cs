@@ -35,6 +35,16 @@ public class NetworkTests : SceneTest
         NetworkManager.Instance.ServerVersion(m => seen.Add("third"), null, null);
         Scene.RunUntilIdle();
         Assert.Equal(new[] { "third" }, seen);
+        // A request alone in flight is cancelled too; a cancel with none in flight drops no later reply.
+        NetworkManager.Instance.ServerVersion(m => seen.Add("fourth"), null, null);
+        Scene.Frame();
+        NetworkMod.Instance.CancelRequest();
+        Scene.RunUntilIdle();
+        NetworkManager.Instance.ServerVersion(m => seen.Add("fifth"), null, null);
+        NetworkMod.Instance.CancelRequest();
+        NetworkManager.Instance.ServerVersion(m => seen.Add("sixth"), null, null);
+        Scene.RunUntilIdle();
+        Assert.Equal(new[] { "third", "sixth" }, seen);
     }
 
     [Fact]

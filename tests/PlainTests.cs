@@ -61,6 +61,7 @@ public class PlainTests
         {
             byte[] marked = Transform(aes.CreateEncryptor(), ZeroFilled(payload + "EOFEDT"));
             Assert.Equal(payload, Encoding.UTF8.GetString(security.Decrypt(marked)));
+            Assert.Equal(payload, security.Decrypt(Convert.ToBase64String(marked)));
             byte[] unmarked = Transform(aes.CreateEncryptor(), ZeroFilled(payload));
             Assert.Empty(security.Decrypt(unmarked));
         }

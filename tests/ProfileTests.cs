@@ -31,12 +31,12 @@ public class ProfileTests : SceneTest
         Assert.Equal("Alice Holm", Profile.txtName.text);
         Assert.False(Find<BaseGameGroupController>().LOADING);
 
-        Do("type ProfileController.inputPassword alice123", "type ProfileController.inputAge 32", "type ProfileController.inputRegion Sweden",
+        Do("type ProfileController.inputPassword alice123", "type ProfileController.inputAge 32", "type ProfileController.inputRegion Guinea-Bissau",
             "type ProfileController.inputNewPassword secret", "type ProfileController.inputConfirmNewPassword secret", "ProfileController.ClickConfirmEditAccount");
         Assert.Equal("Alex Holm", Profile.txtName.text);
         Assert.Equal("Male", Profile.txtGender.text);
         Assert.Equal("32", Profile.txtAge.text);
-        Assert.Equal("Sweden", Profile.txtRegion.text);
+        Assert.Equal("Guinea-Bissau", Profile.txtRegion.text);
         Assert.Equal("secret", Master.user.pword);
         Assert.Equal(1, Profile.groupShow.alpha);
         Assert.Equal(string.Empty, Profile.inputNama.text);
@@ -77,15 +77,19 @@ public class ProfileTests : SceneTest
     public void RulesAreLoadedOnceAndKept()
     {
         PanelMoreInfo rules = Find<PanelMoreInfo>();
+        string text = (string)server.state["rules"];
         Assert.Equal(0, rules.GetComponent<CanvasGroup>().alpha);
-        Do("PanelMoreInfo.Show true");
+        // A balance shown first does not pass for the rules.
+        Do("PanelMoreInfo.ShowSaldo Balance 1000", "PanelMoreInfo.Show true");
         Assert.Equal(1, rules.GetComponent<CanvasGroup>().alpha);
-        Assert.Equal((string)server.state["rules"], rules.txtRules.text);
+        Assert.Equal(text, rules.txtRules.text);
         Assert.False(rules.panelLoading.activeSelf);
         server.state["rules"] = "changed";
         Do("PanelMoreInfo.Show false", "PanelMoreInfo.Show true");
         Assert.NotEqual("changed", rules.txtRules.text);
         Do("PanelMoreInfo.ShowSaldo Balance 975");
         Assert.Equal("Balance 975", rules.txtRules.text);
+        Do("PanelMoreInfo.Show true");
+        Assert.Equal(text, rules.txtRules.text);
     }
 }

@@ -92,12 +92,17 @@ public class TicketTests : SceneTest
     }
 
     [Fact]
-    public void AFractionalStakeAddsATicket()
+    public void AFractionalStakeAddsATicketAndBuysOne()
     {
         Login();
         Pick(5, 6, "2.5");
         Do("TicketBetController.ClickBuyTicket");
         Assert.Equal("2.5", Rows.Single().txtBet.text);
+        // Bought with no ticket rows saved.
+        Do("TicketBetController.ClearTicketItem");
+        Pick(5, 6, "2.5");
+        Do("TicketBetController.ConfirmTicketBuy");
+        Assert.Equal("2.5", (string)server.state["bets"].Single()["betamount"]);
     }
 
     [Fact]
@@ -123,6 +128,28 @@ public class TicketTests : SceneTest
         Assert.False(Find<BaseGameGroupController>().LOADING);
         Do("wait 3.5");
         Assert.Equal(0, Bet.groupThankYouPayment.alpha);
+    }
+
+    [Fact]
+    public void AFailedPurchaseOrBalanceRefreshEndsTheLoadingState()
+    {
+        Login();
+        // The balance was spent elsewhere: the client's check passes and the server refuses.
+        server.state["players"][0]["sldchip"] = "5";
+        Pick(1, 2, "10");
+        Do("TicketBetController.ConfirmTicketBuy", "wait 1.5");
+        Assert.Empty(server.state["bets"]);
+        Assert.Equal("Failed", PopUp.txtHead.text);
+        Assert.Equal("Bet Failed: not enough balance", PopUp.txtIsi.text);
+        Assert.Equal(0, Bet.groupThankYouPayment.alpha);
+        BaseGameGroupController baseCtrl = Find<BaseGameGroupController>();
+        Assert.False(baseCtrl.LOADING);
+
+        baseCtrl.LOADING = true;
+        NetworkMod.ServerHost = "127.0.0.2";
+        try { Do("TicketBetController.UpdateSaldo"); }
+        finally { NetworkMod.ServerHost = "127.0.0.1"; }
+        Assert.False(baseCtrl.LOADING);
     }
 
     [Fact]
