@@ -100,9 +100,7 @@ public class NetworkTests : SceneTest
         Assert.Equal(2, Engine.objects.Count(go => go.GetComponent<DontDestroyObject>() != null));
 
         // A node that cannot be reached is reported in a dialog.
-        NetworkMod.ServerHost = "127.0.0.2";
-        try { Do("WebsocketManager.GameConnect"); }
-        finally { NetworkMod.ServerHost = "127.0.0.1"; }
+        DoUnreachable("WebsocketManager.GameConnect");
         Assert.Equal("Server is in maintenance, please try again later.", PopUp.txtIsi.text);
     }
 }

@@ -41,6 +41,14 @@ public abstract class SceneTest : IDisposable
         foreach (string command in commands) Scene.Do(command);
     }
 
+    // Runs a command while the server cannot be reached.
+    protected static void DoUnreachable(string command)
+    {
+        NetworkMod.ServerHost = "127.0.0.2";
+        try { Do(command); }
+        finally { NetworkMod.ServerHost = "127.0.0.1"; }
+    }
+
     protected static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
 
     protected static MasterController Master { get { return MasterController.Init; } }

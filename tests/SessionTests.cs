@@ -101,13 +101,11 @@ public class SessionTests : SceneTest
         {
             Do("BaseGameGroupController.ClickVIPRegister");
             Assert.Contains("OpenURL: http://vip.example.com/signup", output.ToString());
-            NetworkMod.ServerHost = "127.0.0.2";
-            Do("BaseGameGroupController.ClickVIPRegister");
+            DoUnreachable("BaseGameGroupController.ClickVIPRegister");
         }
         finally
         {
             Console.SetOut(console);
-            NetworkMod.ServerHost = "127.0.0.1";
         }
         Assert.Equal("Failed", PopUp.txtHead.text);
         Assert.Equal("Network Request Time Out", PopUp.txtIsi.text);

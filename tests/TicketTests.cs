@@ -146,9 +146,7 @@ public class TicketTests : SceneTest
         Assert.False(baseCtrl.LOADING);
 
         baseCtrl.LOADING = true;
-        NetworkMod.ServerHost = "127.0.0.2";
-        try { Do("TicketBetController.UpdateSaldo"); }
-        finally { NetworkMod.ServerHost = "127.0.0.1"; }
+        DoUnreachable("TicketBetController.UpdateSaldo");
         Assert.False(baseCtrl.LOADING);
     }
 
