@@ -49,24 +49,24 @@ public class LLVUser {
     /// Checks run in order and the first failure decides.
     /// </summary>
     public bool Aktif() {
-        bool a = true;
+        bool isAktif = true;
         // Only the exact string "0" disables the account; an empty or any other aktf value passes
         // this step.
         if(aktf == "0") {
-            a = false;
+            isAktif = false;
         } else if(buybank.Length < 1) {
-            a = false;
+            isAktif = false;
         } else if(buymethodid.Length < 1) {
-            a = false;
+            isAktif = false;
         } else if(buyaccname.Length < 1) {
-            a = false;
+            isAktif = false;
         } else if(sellbank.Length < 1) {
-            a = false;
+            isAktif = false;
         } else if(sellmethodid.Length < 1) {
-            a = false;
+            isAktif = false;
         } else if(sellaccname.Length < 1) {
-            a = false;
+            isAktif = false;
         }
-        return a;
+        return isAktif;
     }
 }

@@ -24,7 +24,7 @@ public class NetworkMod : MonoBehaviour
         }
     }
 
-    private static WWW _torialWWW;
+    private static WWW _currentWWW;
 
     /// <summary>
     /// 请求地址，不带Http前缀
@@ -117,20 +117,20 @@ public class NetworkMod : MonoBehaviour
 
     public delegate void OnNullValueReturn(string str);
 
-    public WWW torialWWW
+    public WWW currentWWW
     {
         get
         {
-            return _torialWWW;
+            return _currentWWW;
         }
         set
         {
-            if (_torialWWW != null)
+            if (_currentWWW != null)
             {
-                _torialWWW = null;
+                _currentWWW = null;
             }
 
-            _torialWWW = value;
+            _currentWWW = value;
         }
     }
 
@@ -195,7 +195,7 @@ public class NetworkMod : MonoBehaviour
     {
         if (isBolehRequest())
         {
-            if (this.AutoQTask.Count > 0 && torialWWW == null && CurrentTask == null)
+            if (this.AutoQTask.Count > 0 && currentWWW == null && CurrentTask == null)
             {
                 CurrentTask = AutoQTask.Dequeue();
 
@@ -209,9 +209,9 @@ public class NetworkMod : MonoBehaviour
 
     private IEnumerator IRequest(bool isNeedLoading, ModWWW wwwRequest, OnSuccessRequest FinishD, OnFailedRequest FailedD, OnNullValueReturn NullValueD)
     {
-        torialWWW = new WWW(wwwRequest.URL, wwwRequest.FormData);
+        currentWWW = new WWW(wwwRequest.URL, wwwRequest.FormData);
 
-        while (!torialWWW.isDone)
+        while (!currentWWW.isDone)
         {
             yield return null;
         }
@@ -222,8 +222,8 @@ public class NetworkMod : MonoBehaviour
         {
             isRequestCancelled = false;
 
-            torialWWW.Dispose();
-            torialWWW = null;
+            currentWWW.Dispose();
+            currentWWW = null;
             CurrentTask = null;
 
             yield break;
@@ -232,12 +232,12 @@ public class NetworkMod : MonoBehaviour
         #endregion
 
         //请求发生错误,即断网.后台Sever没有开启.
-        if (torialWWW.error != null)
+        if (currentWWW.error != null)
         {
             #region 连不上主机，隐藏请求标记
             if (isNeedLoading)
             {
-                    print(torialWWW.error.ToString());
+                    print(currentWWW.error.ToString());
                 }
             #endregion
 
@@ -257,38 +257,38 @@ public class NetworkMod : MonoBehaviour
                 ArrQNeedLoadingTask.Clear();
             }
 
-            torialWWW.Dispose();
-            torialWWW = null;
+            currentWWW.Dispose();
+            currentWWW = null;
             CurrentTask = null;
 
             yield break;
         }
 
         //在接受处理过程中 发生错误
-        if (torialWWW.text.Contains("Error") || torialWWW.text.Contains("ERROR") || torialWWW.text.Contains("Failed")) //错误返回流程
+        if (currentWWW.text.Contains("Error") || currentWWW.text.Contains("ERROR") || currentWWW.text.Contains("Failed")) //错误返回流程
         {
 
             if (FailedD != null)
             {
-                string ErrorStr = torialWWW.text;
+                string ErrorStr = currentWWW.text;
 
                 //解码后，返回错误字符串
                 FailedD(URI_Decode(ErrorStr));
             }
         }
-        else if (torialWWW.text.Trim() == string.Empty || (torialWWW.text.Contains("<") && torialWWW.text.Contains("/") && torialWWW.text.Contains(">")))
+        else if (currentWWW.text.Trim() == string.Empty || (currentWWW.text.Contains("<") && currentWWW.text.Contains("/") && currentWWW.text.Contains(">")))
         {
             if (NullValueD != null)
             {
                 //返回处理变量
-                NullValueD(torialWWW.text);
+                NullValueD(currentWWW.text);
             }
         }
         else //处理过程顺利完成 返回处理完成量
         {
             if (FinishD != null)
             {
-                FinishD(URI_Decode(torialWWW.text));
+                FinishD(URI_Decode(currentWWW.text));
             }
         }
 
@@ -310,8 +310,8 @@ public class NetworkMod : MonoBehaviour
 
         #endregion
 
-        torialWWW.Dispose();
-        torialWWW = null;
+        currentWWW.Dispose();
+        currentWWW = null;
         CurrentTask = null;
     }
 

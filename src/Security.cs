@@ -91,12 +91,12 @@ public class Security : MonoBehaviour {
 
     protected byte[] Decrypt(byte[] encryptedBytes, string key)
     {
-		var bindString = "EOFEDT";
+		var endMarker = "EOFEDT";
 		
-		var mybytes = Encoding.UTF8.GetBytes (bindString);
-		Array.Reverse (mybytes);
+		var markerBytes = Encoding.UTF8.GetBytes (endMarker);
+		Array.Reverse (markerBytes);
 		
-		var IView_Length = 100 + mybytes.Length;
+		var tailLength = 100 + markerBytes.Length;
 
         RijndaelManaged cryptCipher = new RijndaelManaged();
         cryptCipher.KeySize = 128;
@@ -106,18 +106,18 @@ public class Security : MonoBehaviour {
         cryptCipher.IV = Encoding.UTF8.GetBytes(_ivKey);
         cryptCipher.Key = Encoding.UTF8.GetBytes(key);
 
-        var due = cryptCipher.CreateDecryptor();
+        var decryptor = cryptCipher.CreateDecryptor();
 
-        byte[] plainText = due.TransformFinalBlock(encryptedBytes, 0, encryptedBytes.Length);
+        byte[] plainText = decryptor.TransformFinalBlock(encryptedBytes, 0, encryptedBytes.Length);
         byte[] ret = (new byte[] { });
 		
-		var lastPatternStartPosition = plainText.Length - IView_Length;
+		var lastPatternStartPosition = plainText.Length - tailLength;
 		
 			
-		var lastPattern = new byte[IView_Length];
+		var lastPattern = new byte[tailLength];
 		
 		
-		Array.Copy (plainText, lastPatternStartPosition, lastPattern, 0, IView_Length);	
+		Array.Copy (plainText, lastPatternStartPosition, lastPattern, 0, tailLength);	
 		Array.Reverse (lastPattern);
 		
 		var hasil = false;
@@ -129,9 +129,9 @@ public class Security : MonoBehaviour {
 			if(lastPattern[i] == 0){
 				continue;
 			}
-			if(lastPattern[i] == mybytes[j]){
+			if(lastPattern[i] == markerBytes[j]){
 				j++;
-				if(j == mybytes.Length){
+				if(j == markerBytes.Length){
 					hasil = true;
 				    posHasil = lastPattern.Length -1 - i;
 					break;
@@ -145,13 +145,13 @@ public class Security : MonoBehaviour {
 		
 		
 		if (hasil){
-			mybytes = null;
-			var clenght = posHasil + lastPatternStartPosition;
+			markerBytes = null;
+			var contentLength = posHasil + lastPatternStartPosition;
 			
 			ret = null;  
-			ret = new byte[clenght];
+			ret = new byte[contentLength];
 			
-			Array.Copy(plainText,ret,clenght);
+			Array.Copy(plainText,ret,contentLength);
 			
 			plainText = null;
 		} 
@@ -170,11 +170,11 @@ public class Security : MonoBehaviour {
         cryptCipher.IV = Encoding.UTF8.GetBytes(PrivateKey);
         cryptCipher.Key = Encoding.UTF8.GetBytes(PrivateKey);
 
-        var due = cryptCipher.CreateDecryptor();
+        var decryptor = cryptCipher.CreateDecryptor();
 
         var dec = Convert.FromBase64CharArray(encryptedText.ToCharArray(), 0, encryptedText.Length);
 
-        byte[] plainText = due.TransformFinalBlock(dec, 0, dec.Length); 
+        byte[] plainText = decryptor.TransformFinalBlock(dec, 0, dec.Length); 
 
         return System.Text.Encoding.UTF8.GetString(plainText).TrimEnd((char)0);
     }

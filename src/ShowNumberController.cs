@@ -45,7 +45,7 @@ public class ShowNumberController : MonoBehaviour
 	       // Cleared before parsing so a push is handled once even if parsing below throws.
 	       WebsocketManager.Init.receiver.update = false;
 	       string[] sNumber = WebsocketManager.Init.receiver.content.Split('-');
-           string sNumber2 = string.Empty;
+           string sBalls = string.Empty;
            MasterController.Init.baseController.GetComponent<LoginRegisterController>().CekIdTrans();
 	       // Only this message type carries draw numbers; each must be "-" separated with at least
 	       // intNumber.Length parts or int.Parse or the index throws.
@@ -55,8 +55,8 @@ public class ShowNumberController : MonoBehaviour
 	           {
                    print("i=" + i + " arrnumber="+ sNumber.Length);
                    intNumber[i] = int.Parse(sNumber[i]);
-                   sNumber2 = sNumber2 + (sNumber[i]);
-                   sNumber2 = sNumber2 + "  ";
+                   sBalls = sBalls + (sNumber[i]);
+                   sBalls = sBalls + "  ";
                    if(sNumber[i] == "0")
                    {
                        imgNumber[i].GetComponentInChildren<Text>().text = "0";
@@ -80,7 +80,7 @@ public class ShowNumberController : MonoBehaviour
                }
                 // Each ball is one digit and an undrawn ball reads "0": the zeros are dropped, a
                 // drawn 0 with them.
-                MasterController.Init.baseController.SetAndroidNotification("Ball " + sNumber2.Replace("0", string.Empty));
+                MasterController.Init.baseController.SetAndroidNotification("Ball " + sBalls.Replace("0", string.Empty));
            }
        }
    }

@@ -232,7 +232,7 @@ public class TicketBetController : MonoBehaviour {
         // Digits are cleared but the stake is kept for the next pick.
         if (inputBet.text != "0")
         {
-        ResetNumber2();
+        ResetNumberKeepBet();
         }
     }
 
@@ -323,7 +323,7 @@ public class TicketBetController : MonoBehaviour {
             sBetPrice = sBetPrice.Remove(sBetPrice.Length - 1);
         }
         print("PI->" + MasterController.Init.user.id + " BN->" + sNumber + " BA->" + sBet + " BP->" + sBetPrice);
-        NetworkManager.Instance.PlayerBetLotteryAll(MasterController.Init.regId, MasterController.Init.gameId, MasterController.Init.user.id, sNumber, sBet, sBetPrice, FinishBetLottery, FailedBetLotter, FailedBetLotter);
+        NetworkManager.Instance.PlayerBetLotteryAll(MasterController.Init.regId, MasterController.Init.gameId, MasterController.Init.user.id, sNumber, sBet, sBetPrice, FinishBetLottery, FailedBetLottery, FailedBetLottery);
         // The list is cleared before the server replies, so a failed request loses the bets.
         ClearTicketItem();
 
@@ -370,7 +370,7 @@ public class TicketBetController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Also zeroes the stake field; ResetNumber2 keeps it.
+    /// Also zeroes the stake field; ResetNumberKeepBet keeps it.
     /// </summary>
     private void ResetNumber()
     {
@@ -381,7 +381,7 @@ public class TicketBetController : MonoBehaviour {
             inputBet.text = "0";
         }
     }
-    private void ResetNumber2()
+    private void ResetNumberKeepBet()
     {
         for (int i = 0; i < numberChoose.Length; i++)
         {
@@ -404,30 +404,30 @@ public class TicketBetController : MonoBehaviour {
     /// </summary>
     public void RemoveSelect()
     {
-        bool btrue = false;
-        int idel =0;
+        bool isFound = false;
+        int indexDelete =0;
         for (int i = 0; i < listTicketView.Count; i++)
         {
             if (listTicketView[i].GetComponent<UnityEngine.UI.Image>().sprite.name.Contains("ditekan"))
             {
-                btrue = true;
-                idel = i;
+                isFound = true;
+                indexDelete = i;
                 print("index=" + i);
             }
             else
             {
-                if (btrue)
+                if (isFound)
                 {
                     listTicketView[i].index = listTicketView[i].index - 1;
                 }
             }
             
         }
-        if (btrue)
+        if (isFound)
         {
-            listBet.Remove(listTicketView[idel].lotBet);
-            Destroy(listTicketView[idel].gameObject);
-            listTicketView.RemoveAt(idel);
+            listBet.Remove(listTicketView[indexDelete].lotBet);
+            Destroy(listTicketView[indexDelete].gameObject);
+            listTicketView.RemoveAt(indexDelete);
             
         }
     }
@@ -437,7 +437,7 @@ public class TicketBetController : MonoBehaviour {
         StartCoroutine("HideThankYouPayment");
         UpdateSaldo();
     }
-    public void FailedBetLotter(string msg)
+    public void FailedBetLottery(string msg)
     {
         print("Bet Lottery Failed: " + msg); 
         StopAllCoroutines();

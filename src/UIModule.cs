@@ -9,43 +9,43 @@ public class UIModule : MonoBehaviour
     /// </summary>
     public static string StringConverter(int val)
     {
-        string a = val.ToString();
+        string text = val.ToString();
         if (val > 999999999)
         {
             // Billions keep three decimals, the other ranges two.
-            a = (System.Math.Round(val / 1000000000.0f, 3)).ToString() + "B";
+            text = (System.Math.Round(val / 1000000000.0f, 3)).ToString() + "B";
         }
         else if (val > 999999)
         {
             
-            a = (System.Math.Round(val / 1000000.0f, 2)).ToString() + "M";
+            text = (System.Math.Round(val / 1000000.0f, 2)).ToString() + "M";
         }
         else if (val > 999)
         {
-            a = (System.Math.Round(val / 1000.0f, 2)).ToString() + "K";
+            text = (System.Math.Round(val / 1000.0f, 2)).ToString() + "K";
         }
 
-        return a;
+        return text;
     }
 
     public static string StringConverter(float val)
     {
-        string a = val.ToString();
+        string text = val.ToString();
         if (val > 999999999)
         {
-            a = (System.Math.Round(val / 1000000000.0f, 3)).ToString() + "B";
+            text = (System.Math.Round(val / 1000000000.0f, 3)).ToString() + "B";
         }
         else if (val > 999999)
         {
 
-            a = (System.Math.Round(val / 1000000.0f, 2)).ToString() + "M";
+            text = (System.Math.Round(val / 1000000.0f, 2)).ToString() + "M";
         }
         else if (val > 999)
         {
-            a = (System.Math.Round(val / 1000.0f, 2)).ToString() + "K";
+            text = (System.Math.Round(val / 1000.0f, 2)).ToString() + "K";
         }
 
-        return a;
+        return text;
     }
 
     /// <summary>
