@@ -77,11 +77,10 @@ public class ProfileController : MonoBehaviour
         UIModule.GroupSetter(group, true);
         UIModule.GroupSetter(groupShow, true);
 
-        Image imageAvatar = avatarTambahan[0];
         Sprite spriteAvatar = avatarSprite[avatarIndex];
 
         avatarTambahan[1].sprite = spriteAvatar;
-        imageAvatar.sprite = spriteAvatar;
+        avatarTambahan[0].sprite = spriteAvatar;
 
         // A view left off to the side (x below -200) is played back into place with "balik".
         if (groupShow.GetComponent<RectTransform>().anchoredPosition.x < -200f)
@@ -104,11 +103,10 @@ public class ProfileController : MonoBehaviour
 
         // The two side images take the previous avatarIndex, set before it is parsed again from
         // the user data below.
-        Image imageAvatar = avatarTambahan[0];
         Sprite spriteAvatar = avatarSprite[avatarIndex];
 
         avatarTambahan[1].sprite = spriteAvatar;
-        imageAvatar.sprite = spriteAvatar;
+        avatarTambahan[0].sprite = spriteAvatar;
 
         print("avatar=" + MasterController.Init.user.avatar);
         // Throws if user.avatar is not an integer, and indexes out of range if it exceeds

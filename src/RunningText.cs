@@ -71,34 +71,34 @@ public class RunningText : MonoBehaviour
         // example 3725 s gives "01:02".
         if (tempTime.Days > 0)
         {
-            waktuText.text = string.Format("{0:00}:{1:00}", (tempTime.Minutes), (tempTime.Seconds));
+            waktuText.text = string.Format("{0:00}:{1:00}", tempTime.Minutes, tempTime.Seconds);
             if (runningText != null)
             {
-                runningText.text = string.Format("LOTTERY OPEN {0:00}:{1:00}", (tempTime.Minutes), (tempTime.Seconds));
+                runningText.text = string.Format("LOTTERY OPEN {0:00}:{1:00}", tempTime.Minutes, tempTime.Seconds);
             }
         }
         else if (tempTime.Hours > 0)
         {
-            waktuText.text = string.Format("{0:00}:{1:00}", (tempTime.Hours), (tempTime.Minutes));
+            waktuText.text = string.Format("{0:00}:{1:00}", tempTime.Hours, tempTime.Minutes);
             if (runningText != null)
             {
-                runningText.text = string.Format("LOTTERY OPEN {0:00}:{1:00}", (tempTime.Hours), (tempTime.Minutes));
+                runningText.text = string.Format("LOTTERY OPEN {0:00}:{1:00}", tempTime.Hours, tempTime.Minutes);
             }
         }
         else if (tempTime.Minutes > 0)
         {
-            waktuText.text = string.Format("{0:00}:{1:00}", (tempTime.Minutes), (tempTime.Seconds));
+            waktuText.text = string.Format("{0:00}:{1:00}", tempTime.Minutes, tempTime.Seconds);
             if (runningText != null)
             {
-                runningText.text = string.Format("LOTTERY OPEN {0:00}:{1:00}", (tempTime.Minutes), (tempTime.Seconds));
+                runningText.text = string.Format("LOTTERY OPEN {0:00}:{1:00}", tempTime.Minutes, tempTime.Seconds);
             }
         }
         else if (tempTime.Seconds > 0)
         {
-            waktuText.text = string.Format("{0:00}:{1:00}", (tempTime.Minutes), (tempTime.Seconds));
+            waktuText.text = string.Format("{0:00}:{1:00}", tempTime.Minutes, tempTime.Seconds);
             if (runningText != null)
             {
-                runningText.text = string.Format("LOTTERY OPEN {0:00}:{1:00}", (tempTime.Minutes), (tempTime.Seconds));
+                runningText.text = string.Format("LOTTERY OPEN {0:00}:{1:00}", tempTime.Minutes, tempTime.Seconds);
             }
         }
         else
@@ -197,7 +197,7 @@ public class RunningText : MonoBehaviour
 
         // Moves left toward x -504 at 50 units per second; once it stops moving it goes back to
         // the start.
-        runningText.rectTransform.anchoredPosition = Vector2.MoveTowards(runningText.rectTransform.anchoredPosition, (new Vector2(-504.0f, -1)), (75.0f / 1.5f) * Time.deltaTime);
+        runningText.rectTransform.anchoredPosition = Vector2.MoveTowards(runningText.rectTransform.anchoredPosition, new Vector2(-504.0f, -1), 75.0f / 1.5f * Time.deltaTime);
 
         if (runningText.rectTransform.anchoredPosition.x == oldPosition)
         {

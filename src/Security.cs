@@ -47,8 +47,7 @@ public class Security : MonoBehaviour {
 		ICryptoTransform crypto = chiperKey.CreateEncryptor();
 		byte [] chiperPlainText = crypto.TransformFinalBlock(plainText, 0, plainText.Length);
 		
-		string hasil = System.Convert.ToBase64String(chiperPlainText).TrimEnd();
-		return hasil; 
+		return System.Convert.ToBase64String(chiperPlainText).TrimEnd();
 	}
 	
 	public string EncryptLocalText(string plain){
@@ -109,7 +108,7 @@ public class Security : MonoBehaviour {
         var decryptor = cryptCipher.CreateDecryptor();
 
         byte[] plainText = decryptor.TransformFinalBlock(encryptedBytes, 0, encryptedBytes.Length);
-        byte[] ret = (new byte[] { });
+        byte[] ret = new byte[] { };
 		
 		var lastPatternStartPosition = plainText.Length - tailLength;
 		
@@ -148,7 +147,6 @@ public class Security : MonoBehaviour {
 			markerBytes = null;
 			var contentLength = posHasil + lastPatternStartPosition;
 			
-			ret = null;  
 			ret = new byte[contentLength];
 			
 			Array.Copy(plainText,ret,contentLength);
@@ -208,8 +206,7 @@ public class Security : MonoBehaviour {
 	
 	public string UserInformation{
 		get{
-            string deviceInfo = UserDeviceID;
-			return deviceInfo;
+			return UserDeviceID;
 		}
 	}
 	

@@ -55,7 +55,7 @@ public class ShowNumberController : MonoBehaviour
 	           {
                    print("i=" + i + " arrnumber="+ sNumber.Length);
                    intNumber[i] = int.Parse(sNumber[i]);
-                   sBalls = sBalls + (sNumber[i]);
+                   sBalls = sBalls + sNumber[i];
                    sBalls = sBalls + "  ";
                    if(sNumber[i] == "0")
                    {
@@ -116,14 +116,13 @@ public class ShowNumberController : MonoBehaviour
         LotteryDisplay[] ld = JsonReader.Deserialize<LotteryDisplay[]>(msg);
         if (ld.Length == 0)
             return;
-        string[] sBall;
-        sBall = ld[0].hasil.Split('-');
+        string[] sBall = ld[0].hasil.Split('-');
 
         txtSesion.text = "Session Id " + ld[0].id;
         MasterController.Init.lastId = ld[0].id;
         for (int i = 0; i < sBall.Length; i++)
         {
-            imgNumber[i].GetComponentInChildren<Text>().text = sBall[i].ToString();
+            imgNumber[i].GetComponentInChildren<Text>().text = sBall[i];
         }
         MasterController.Init.baseController.OpenShowNumber();
         MasterController.Init.baseController.CekUiAktif();

@@ -408,7 +408,7 @@ public class TicketBetController : MonoBehaviour {
         int indexDelete =0;
         for (int i = 0; i < listTicketView.Count; i++)
         {
-            if (listTicketView[i].GetComponent<UnityEngine.UI.Image>().sprite.name.Contains("ditekan"))
+            if (listTicketView[i].GetComponent<Image>().sprite.name.Contains("ditekan"))
             {
                 isFound = true;
                 indexDelete = i;
@@ -456,8 +456,8 @@ public class TicketBetController : MonoBehaviour {
         msg = Security.Instance.DecryptJSON(msg);
         LLVUser[] user = JsonReader.Deserialize<LLVUser[]>(msg);
         print("Saldo Lottery Finish: " + msg);
-        txtSaldo.text = user[0].sldchip.ToString();
-        MasterController.Init.user.sldchip = user[0].sldchip.ToString();
+        txtSaldo.text = user[0].sldchip;
+        MasterController.Init.user.sldchip = user[0].sldchip;
         MasterController.Init.baseController.LOADING = false;
     }
     public void FailedSaldo(string msg)

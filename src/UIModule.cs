@@ -13,16 +13,16 @@ public class UIModule : MonoBehaviour
         if (val > 999999999)
         {
             // Billions keep three decimals, the other ranges two.
-            text = (System.Math.Round(val / 1000000000.0f, 3)).ToString() + "B";
+            text = System.Math.Round(val / 1000000000.0f, 3).ToString() + "B";
         }
         else if (val > 999999)
         {
             
-            text = (System.Math.Round(val / 1000000.0f, 2)).ToString() + "M";
+            text = System.Math.Round(val / 1000000.0f, 2).ToString() + "M";
         }
         else if (val > 999)
         {
-            text = (System.Math.Round(val / 1000.0f, 2)).ToString() + "K";
+            text = System.Math.Round(val / 1000.0f, 2).ToString() + "K";
         }
 
         return text;
@@ -33,16 +33,16 @@ public class UIModule : MonoBehaviour
         string text = val.ToString();
         if (val > 999999999)
         {
-            text = (System.Math.Round(val / 1000000000.0f, 3)).ToString() + "B";
+            text = System.Math.Round(val / 1000000000.0f, 3).ToString() + "B";
         }
         else if (val > 999999)
         {
 
-            text = (System.Math.Round(val / 1000000.0f, 2)).ToString() + "M";
+            text = System.Math.Round(val / 1000000.0f, 2).ToString() + "M";
         }
         else if (val > 999)
         {
-            text = (System.Math.Round(val / 1000.0f, 2)).ToString() + "K";
+            text = System.Math.Round(val / 1000.0f, 2).ToString() + "K";
         }
 
         return text;

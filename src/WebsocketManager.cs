@@ -68,7 +68,7 @@ public class WebsocketManager : MonoBehaviour, WebSocketUnityDelegate {
     {
         Disconnect();
         gameId = ID_LOTTERY;
-        webSocket = new WebSocketUnity ("ws://" + NetworkMod.ServerHost + ":28285/?id=" + MasterController.Init.user.id, this);
+        webSocket = new WebSocketUnity ("ws://" + NetworkMod.ServerHost + ":" + NODE + "?id=" + MasterController.Init.user.id, this);
 		webSocket.Open();
     }
 
@@ -263,8 +263,6 @@ public class WebsocketManager : MonoBehaviour, WebSocketUnityDelegate {
 	
 	public void OnWebSocketUnityError (string error) {
 		Debug.LogError("WebSocket Error : " + error);
-        string[] popButton = { "Ok" };
-
         if (Application.loadedLevelName.Contains("Menu"))
         {
             MasterController.Init.baseController.popUp.Show("Server is in maintenance, please try again later.", "Info", true, 
